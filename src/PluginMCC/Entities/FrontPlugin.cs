@@ -9,7 +9,6 @@ using Plugin.App.Extensions;
 using Plugin.App.Interfaces;
 using Plugin.App.Models;
 using Plugin.App.Models.Notification;
-using Plugin.App.Models.ViewItem;
 using Plugin.App.Services;
 using Plugin.Sdk.Interfaces;
 using Plugin.Sdk.Services;

@@ -17,7 +17,6 @@ using Plugin.App.Wpf.Extension;
 using System.Reactive.Linq;
 using RabbitMQ.Client.Events;
 using Serilog;
-using Plugin.App.Wpf;
 using Plugin.Sdk.Extensions;
 using Resto.Front.Api;
 using Localization = Plugin.App.Wpf.Resources.Localization;
@@ -91,7 +90,7 @@ namespace Plugin.App.Services
 				return $"{time:HH:mm} {Localization.Notification.Today}";
 			}
 
-			if (now.Date == time.AddDays(-1).Date)
+			if (now.Date == time.AddDays(1).Date)
 			{
 				return $"{time:HH:mm} {Localization.Notification.Yesterday}";
 			}

@@ -1,0 +1,13 @@
+namespace Plugin.App.Enums
+{
+    public enum DeliveryOrderStatus
+    {
+        Unconfirmed,
+        New,
+        Waiting,
+        OnWay,
+        Delivered,
+        Closed,
+        Cancelled
+    }
+}

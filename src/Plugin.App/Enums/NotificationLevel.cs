@@ -1,0 +1,11 @@
+namespace Plugin.App.Enums
+{
+    public enum NotificationLevel
+    {
+        Debug,
+        Error,
+        Warning,
+        Information,
+        License
+    }
+}

@@ -1,0 +1,8 @@
+namespace Plugin.App.Interfaces
+{
+    public interface IOrderService
+    {
+        void Start();
+        void Stop();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Plugin.App.Interfaces
+{
+    public interface IViewService
+    {
+        void ShowWidget();
+    }
+}

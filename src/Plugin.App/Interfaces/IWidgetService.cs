@@ -1,0 +1,8 @@
+namespace Plugin.App.Interfaces
+{
+    public interface IWidgetService
+    {
+        void Start();
+        void Stop();
+    }
+}
