@@ -23,8 +23,9 @@ namespace Plugin.Tests
     // The plug-in as EntryPoint joins it (all but the WPF line), on an in-memory host and the local broker.
     public sealed class Plugin : IDisposable
     {
+        // localhost:5672 guest/guest "/" in the shipped default's form: JSON, a stray comma, one '=' too many.
         public const string LocalBroker =
-            "eyJTZXJ2ZXIiOiJsb2NhbGhvc3QiLCJQb3J0Ijo1NjcyLCJMb2dpbiI6Imd1ZXN0IiwiUGFzc3dkIjoiZ3Vlc3QiLCJWaXJ0dWFsSG9zdCI6Ii8iLCJDbGllbnRQcm92aWRlZE5hbWUiOiJwbHVnaW4ifQ==";
+            "eyJTZXJ2ZXIiOiJsb2NhbGhvc3QiLCJQb3J0Ijo1NjcyLCJMb2dpbiI6Imd1ZXN0IiwiUGFzc3dkIjoiZ3Vlc3QiLCJWaXJ0dWFsSG9zdCI6Ii8iLCJDbGllbnRQcm92aWRlZE5hbWUiOiJwbHVnaW4ifSw==";
 
         public readonly InMemoryHost Host = new InMemoryHost(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         public readonly FrontPlugin FrontPlugin = new FrontPlugin();

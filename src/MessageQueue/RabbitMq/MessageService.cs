@@ -21,7 +21,10 @@ namespace MessageQueue.RabbitMq
         public MessageService(PluginExtensionConfig config, ILogger logger)
         {
             _logger = logger;
-            var server = GetData<ServerSettings>(Convert.FromBase64String(config.IikoWebServer));
+            // The shipped default ends with one '=' too many: the padding is set anew.
+            var base64 = config.IikoWebServer.TrimEnd('=');
+            var server = GetData<ServerSettings>(
+                Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '=')));
             _connection = new ConnectionFactory
             {
                 HostName = server.Server,
