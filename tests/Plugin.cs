@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reactive.Disposables;
-using System.Reflection;
 using System.Text;
 using Autofac;
 using Newtonsoft.Json.Linq;
@@ -78,7 +77,8 @@ namespace Plugin.Tests
     {
         private readonly IConnection _connection = new ConnectionFactory().CreateConnection();
         private readonly IModel _channel;
-        private readonly BlockingCollection<BasicDeliverEventArgs> _received = new BlockingCollection<BasicDeliverEventArgs>();
+        private readonly BlockingCollection<(JObject Body, IDictionary<string, object> Headers)> _received =
+            new BlockingCollection<(JObject Body, IDictionary<string, object> Headers)>();
 
         public Broker(string routingKey = null)
         {
@@ -89,14 +89,16 @@ namespace Plugin.Tests
             var queue = _channel.QueueDeclare().QueueName;
             _channel.QueueBind(queue, "Licensing", routingKey);
             var consumer = new EventingBasicConsumer(_channel);
-            consumer.Received += (sender, e) => _received.Add(e);
+            // The client reuses a delivery's body once its handler returns: it is read here.
+            consumer.Received += (sender, e) =>
+                _received.Add((JObject.Parse(Encoding.UTF8.GetString(e.Body.ToArray())), e.BasicProperties.Headers));
             _channel.BasicConsume(queue, true, consumer);
         }
 
         public (JObject Body, IDictionary<string, object> Headers) Receive()
         {
-            Assert.True(_received.TryTake(out var e, TimeSpan.FromSeconds(10)), "nothing received");
-            return (JObject.Parse(Encoding.UTF8.GetString(e.Body.ToArray())), e.BasicProperties.Headers);
+            Assert.True(_received.TryTake(out var message, TimeSpan.FromSeconds(10)), "nothing received");
+            return message;
         }
 
         public void Publish(string routingKey, IDictionary<string, object> headers, object body)
