@@ -30,6 +30,21 @@ namespace Plugin.Tests
         }
 
         [Fact]
+        public void WithoutTheDeleteDataCauseNoEmptyCauseIsAdded()
+        {
+            foreach (var names in new[] { new string[0], new[] { "Опоздание курьера" } })
+                using (var plugin = new Plugin())
+                {
+                    plugin.Host.Causes.Clear();
+                    plugin.Host.Causes.AddRange(names.Select(q => new HostEntity(Guid.NewGuid(), q)));
+                    var service = plugin.Start().Resolve<ICauseService>();
+
+                    Assert.Equal(names, service.GetCancelCauseList().Select(q => q.Name));
+                    Assert.Null(service.GetCancelCause("Клиент отказался"));
+                }
+        }
+
+        [Fact]
         public void LookupFindsAnyCaseElseGivesAVirtualCause()
         {
             using (var plugin = new Plugin().Start())

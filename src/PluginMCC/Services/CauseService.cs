@@ -54,24 +54,24 @@ namespace Plugin.App.Services
 
             if (_cancelCauses.Items.FirstOrDefault(q => q.Name.ToLower().Contains("".ToLower())) == null)
             {
-                _cancelCauses.Add(_cancelCauses.Items.Where(q=>q.Name.ToLower().Contains(Widget.DeleteData.ToLower())).Select(
+                _cancelCauses.AddRange(_cancelCauses.Items.Where(q=>q.Name.ToLower().Contains(Widget.DeleteData.ToLower())).Select(
                         s => new DeliveryCancelCauseDto()
                         {
                             Id = s.Id, Name = "", IsVisible = false, IsVirtual = true,
                             NavigateTo = OrderViewState.CauseComment
                         })
-                    .FirstOrDefault());
+                    .Take(1));
             }
 
             if (_cancelCauses.Items.FirstOrDefault(q => q.Name.ToLower().Contains(Widget.CauseNoDish.ToLower())) == null)
             {
-                _cancelCauses.Add(_cancelCauses.Items.Where(q=>q.Name.ToLower().Contains(Widget.DeleteData.ToLower())).Select(
+                _cancelCauses.AddRange(_cancelCauses.Items.Where(q=>q.Name.ToLower().Contains(Widget.DeleteData.ToLower())).Select(
                         s => new DeliveryCancelCauseDto()
                         {
                             Id = s.Id, Name = Widget.CauseNoDish, IsVisible = true, IsVirtual = true,
                             NavigateTo = OrderViewState.NoDishCause
                         })
-                    .FirstOrDefault());
+                    .Take(1));
             }
         }
 
