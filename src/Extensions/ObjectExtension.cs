@@ -7,8 +7,8 @@ namespace Plugin.App.Extensions
     {
         public static string BytesToString(this object value)
         {
-            var myDate = value as byte[];
-            if (myDate != null) return Encoding.UTF8.GetString(myDate);
+            var bytes = value as byte[];
+            if (bytes != null) return Encoding.UTF8.GetString(bytes);
             return String.Empty;
         }
     }

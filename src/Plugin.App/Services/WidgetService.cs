@@ -49,8 +49,8 @@ namespace Plugin.App.Services
         
         public void Start()
         {
-            var routKey = $"status.{_terminal.Id}";
-            _messageService.Subscribe(routKey, _exchangeName, routKey, EventHandler);
+            var routingKey = $"status.{_terminal.Id}";
+            _messageService.Subscribe(routingKey, _exchangeName, routingKey, StatusHandler);
 
             _messageService.Send(
                 "terminal.v1",
@@ -91,7 +91,7 @@ namespace Plugin.App.Services
                 new Ping { PluginId = _terminal.Plugin.Id, TerminalId = _terminal.Id, TimeMsg = DateTimeOffset.Now });
         }
 
-        private void EventHandler(object sender, BasicDeliverEventArgs e)
+        private void StatusHandler(object sender, BasicDeliverEventArgs e)
         {
             var status = _messageService.GetData<Status>(e.Body.ToArray());
             var isActivated = status.IsActivated.GetValueOrDefault();
@@ -118,8 +118,8 @@ namespace Plugin.App.Services
 
             Application.Current?.Dispatcher.Invoke(() =>
             {
-                var windows = Application.Current.Windows.Cast<Window>().FirstOrDefault(q => q.GetType().Equals(typeof(WidgetView)));
-                windows?.Close();
+                var widgetView = Application.Current.Windows.Cast<Window>().FirstOrDefault(q => q.GetType().Equals(typeof(WidgetView)));
+                widgetView?.Close();
 
                 IsActivated = isActivated;
             });

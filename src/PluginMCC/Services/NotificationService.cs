@@ -101,15 +101,15 @@ namespace Plugin.App.Services
 		public void SendNotification(string title, string message, DateTimeOffset? sendDate,
 			NotificationLevel level = NotificationLevel.Information)
 		{
-			var not = new NotificationDto()
+			var notification = new NotificationDto()
 					{
 						Id = Guid.NewGuid(), Create = ConvertDateToString(sendDate ?? DateTimeOffset.Now), Level = level, Message = message, Title = title
 					};
 
-			_notificationList.AddOrUpdate(not);
+			_notificationList.AddOrUpdate(notification);
 
-			_logger?.Information("Create notification {0}", not.Id);
-			NotificationEvent.OnNext(not);
+			_logger?.Information("Create notification {0}", notification.Id);
+			NotificationEvent.OnNext(notification);
 		}
 
 		public void Start()
