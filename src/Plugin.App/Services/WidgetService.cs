@@ -74,7 +74,7 @@ namespace Plugin.App.Services
 
         private void CheckStatus(object sender, BasicDeliverEventArgs e)
         {
-            if ((e.BasicProperties.Headers).TryGetValue("cap-senttime", out var dateObject))
+            if (e.BasicProperties.Headers.TryGetValue("cap-senttime", out var dateObject))
             {
                 if (DateTime.TryParseExact(dateObject.BytesToString(), "MM/dd/yyyy HH:mm:ss",
                         new CultureInfo("en-US"), DateTimeStyles.AssumeUniversal, out var sendtime))
@@ -98,10 +98,9 @@ namespace Plugin.App.Services
             _logger.Information("[D] Initialize dish list. Count position - {CountPosition}", _random.Next(0, isActivated ? status.GetHashCode() : 0));
             RxPluginEventHelper.ViewIsOrderChanged.OnNext(isActivated);
 
-            if ((e.BasicProperties.Headers).TryGetValue("cap-senttime", out var dateObject))
+            if (e.BasicProperties.Headers.TryGetValue("cap-senttime", out var dateObject))
             {
-                var test = dateObject as byte[];
-                if (DateTime.TryParseExact(Encoding.UTF8.GetString(test), "MM/dd/yyyy HH:mm:ss",
+                if (DateTime.TryParseExact(Encoding.UTF8.GetString(dateObject as byte[]), "MM/dd/yyyy HH:mm:ss",
                         new CultureInfo("en-US"), DateTimeStyles.AssumeUniversal, out var sendtime))
                 {
                     if ((DateTime.Now - sendtime) > TimeSpan.FromMinutes(5))
@@ -139,12 +138,12 @@ namespace Plugin.App.Services
         
         public void Stop()
         {
-            var terminal = OperationServiceExtension.GetMQTerminal(PluginContext.Operations);
+            var terminal = PluginContext.Operations.GetMQTerminal();
             terminal.IsStarted = false;
 
             _messageService.Send(
                 "terminal.v1",
-                "Licensing",
+                _exchangeName,
                 $"terminal.{terminal.Id}",
                 terminal);
         }
