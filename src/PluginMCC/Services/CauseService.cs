@@ -18,8 +18,8 @@ namespace Plugin.App.Services
 
         private readonly Resto.Front.Api.INotificationService _notificationService;
 
-        private readonly DynamicData.SourceList<DeliveryCancelCauseDto> _cancelCauses =
-            new DynamicData.SourceList<DeliveryCancelCauseDto>();
+        private readonly SourceList<DeliveryCancelCauseDto> _cancelCauses =
+            new SourceList<DeliveryCancelCauseDto>();
 
         private readonly CompositeDisposable _disposable = new CompositeDisposable();
 
@@ -48,16 +48,16 @@ namespace Plugin.App.Services
             _cancelCauses.AddRange(_operationService.GetDeliveryCancelCauses().Where(q => q.Name != null).Select(
                 s => new DeliveryCancelCauseDto()
                 {
-                    Id = s.Id, Name = s.Name, IsVisible = !s.Name.ToLower().Contains("".ToLower()),
+                    Id = s.Id, Name = s.Name, IsVisible = !s.Name.ToLower().Contains(GeneralConstantsService.CausePostponementOfDeliveryTime.ToLower()),
                     NavigateTo = s.Name.ToLower().Contains(Widget.CauseNoDish.ToLower()) ? OrderViewState.NoDishCause : OrderViewState.CauseComment,
                 }));
 
-            if (_cancelCauses.Items.FirstOrDefault(q => q.Name.ToLower().Contains("".ToLower())) == null)
+            if (_cancelCauses.Items.FirstOrDefault(q => q.Name.ToLower().Contains(GeneralConstantsService.CausePostponementOfDeliveryTime.ToLower())) == null)
             {
                 _cancelCauses.AddRange(_cancelCauses.Items.Where(q=>q.Name.ToLower().Contains(Widget.DeleteData.ToLower())).Select(
                         s => new DeliveryCancelCauseDto()
                         {
-                            Id = s.Id, Name = "", IsVisible = false, IsVirtual = true,
+                            Id = s.Id, Name = GeneralConstantsService.CausePostponementOfDeliveryTime, IsVisible = false, IsVirtual = true,
                             NavigateTo = OrderViewState.CauseComment
                         })
                     .Take(1));
